@@ -18,6 +18,8 @@ namespace HRT2
 
         protected override void OnStartup()
         {
+            saveChanges = new IDocumentEvents_BeforeCloseDocumentEventHandler(CloseDocEventHandler);
+            ArcMap.Events.BeforeCloseDocument += saveChanges;
         }
 
         void ArcMap_NewDocument()
