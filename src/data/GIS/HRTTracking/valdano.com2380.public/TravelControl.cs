@@ -332,6 +332,7 @@ namespace HRT2
                     object before = System.Reflection.Missing.Value;
                     object after = System.Reflection.Missing.Value;
                     pCollection.AddPoint(pfeature.Shape as IPoint, ref before, ref after);
+                    lastFID = pfeature.OID;
 
 
                     pfeature = pFCursor.NextFeature();
