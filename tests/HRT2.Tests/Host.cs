@@ -104,6 +104,20 @@ namespace HRT2.Tests
             return path;
         }
 
+        /// <summary>Writes a shapefile of these shapes with an Id field; returns its path.</summary>
+        internal static string Shapes(string folder, string name, ShapeType type, params Geometry[] shapes)
+        {
+            string path = Path.Combine(folder, name + ".shp");
+            using (ShapefileWriter writer = Shapefile.OpenWrite(path, new ShapefileWriterOptions(type, new DbfNumericInt32Field("Id"))))
+                foreach (Geometry shape in shapes)
+                {
+                    writer.Geometry = shape;
+                    writer.Fields[0].Value = 0;
+                    writer.Write();
+                }
+            return path;
+        }
+
         internal static List<NetTopologySuite.Features.Feature> Read(string path)
         {
             return Shapefile.ReadAllFeatures(path).ToList();

@@ -1,0 +1,67 @@
+using System.Linq;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.IO.Esri;
+using Xunit;
+
+namespace HRT2.Tests
+{
+    public class EditTests
+    {
+        [Fact]
+        public void CalculateTravelFillsTimesDistancesAndSpeeds()
+        {
+            string fixes = Host.Fixes(Host.Folder(), "fixes", new[] { 0.0, 0, 1000 }, new[] { 300.0, 400, 1100 }, new[] { 300.0, 1000, 1400 });
+            using (var window = Host.Open(fixes))
+                Assert.Empty(Host.Messages(() => Host.Press(window, "Calculate Travel Times and Distances")));
+
+            var rows = Host.Read(fixes).Select(f => f.Attributes).ToList();
+            Assert.Equal(new[] { 0.0, 100, 300 }, rows.Select(r => (double)r["T_OBS_SEC"]));
+            Assert.Equal(new[] { 0.0, 100, 400 }, rows.Select(r => (double)r["T_Cumul"]));
+            Assert.Equal(new[] { 500.0, 600 }, rows.Skip(1).Select(r => (double)r["Dist"]));
+            Assert.Equal(new[] { 500.0, 1100 }, rows.Skip(1).Select(r => (double)r["Dist_Cumul"]));
+            Assert.Equal(new[] { 5.0, 2 }, rows.Skip(1).Select(r => (double)r["Me_per_Sec"]));
+            Assert.Equal(11.184681, (double)rows[1]["Mi_per_hr"]);
+        }
+
+        [Fact]
+        public void CalculateTravelRefusesEqualTime2AndLayersWithoutIt()
+        {
+            string folder = Host.Folder();
+            string fixes = Host.Fixes(folder, "fixes", new[] { 0.0, 0, 1000 }, new[] { 10.0, 0, 1000 });
+            string noTime = Host.Shapes(folder, "notime", ShapeType.Point, new Point(0, 0), new Point(1, 1));
+            using (var window = Host.Open(fixes, noTime))
+            {
+                Assert.Equal(new[] { "Cannot have two observations with the same Time2 Value. Please run the Remove Duplicates option and then try again." },
+                    Host.Messages(() => Host.Press(window, "Calculate Travel Times and Distances")));
+                Host.Field<System.Windows.Forms.ListBox>(window, "layerList").SelectedIndex = 1;
+                Assert.Equal(new[] { "You must select a Points Layer with a Time2 Field" },
+                    Host.Messages(() => Host.Press(window, "Calculate Travel Times and Distances")));
+            }
+        }
+
+        [Fact]
+        public void RemoveDuplicateCoordinatesDeletesTheLaterFixes()
+        {
+            string folder = Host.Folder();
+            string fixes = Host.Fixes(folder, "fixes", new[] { 0.0, 0, 1 }, new[] { 5.0, 5, 2 }, new[] { 0.0, 0, 3 }, new[] { 5.0, 5, 4 }, new[] { 0.0, 0, 5 });
+            string polygons = Host.Shapes(folder, "area", ShapeType.Polygon, new Polygon(new LinearRing(new[] {
+                new Coordinate(0, 0), new Coordinate(0, 1), new Coordinate(1, 1), new Coordinate(0, 0) })));
+            using (var window = Host.Open(fixes, polygons))
+            {
+                Assert.Equal(new[] { "Deleted 3 duplicate features" }, Host.Messages(() => Host.Press(window, "Remove Duplicate Coordinates")));
+                Assert.Equal(new[] { 1L, 2 }, Host.Read(fixes).Select(f => (long)f.Attributes["Time2"]));
+                Host.Field<System.Windows.Forms.ListBox>(window, "layerList").SelectedIndex = 1;
+                Assert.Equal(new[] { "You must select a Points Layer" }, Host.Messages(() => Host.Press(window, "Remove Duplicate Coordinates")));
+            }
+        }
+
+        [Fact]
+        public void RemoveDuplicateTime2DeletesTheLaterFixes()
+        {
+            string fixes = Host.Fixes(Host.Folder(), "fixes", new[] { 0.0, 0, 60 }, new[] { 5.0, 5, 60 }, new[] { 9.0, 9, 120 }, new[] { 7.0, 7, 60 });
+            using (var window = Host.Open(fixes))
+                Assert.Equal(new[] { "Deleted 2 duplicate features" }, Host.Messages(() => Host.Press(window, "Remove Duplicate Time2")));
+            Assert.Equal(new[] { 0.0, 9 }, Host.Read(fixes).Select(f => f.Geometry.Coordinate.X));
+        }
+    }
+}
