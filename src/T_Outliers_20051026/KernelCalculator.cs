@@ -84,7 +84,7 @@ namespace HRT2
                     columns = value;
                     kernelCalculated = false;
                 }
-                if (columns * rows > MAX_NUMBER_GRID_CELLS)
+                if ((long)columns * rows > MAX_NUMBER_GRID_CELLS)
                 {
                     errorFlag = true;
                     sWarnings += "Output raster is too large (>" + MAX_NUMBER_GRID_CELLS + " cells). Kernel could not be calculated. Please increase the output cell size.";
@@ -102,7 +102,7 @@ namespace HRT2
                     rows = value;
                     kernelCalculated = false;
                 }
-                if (columns * rows > MAX_NUMBER_GRID_CELLS)
+                if ((long)columns * rows > MAX_NUMBER_GRID_CELLS)
                 {
                     errorFlag = true;
                     sWarnings += "Output raster is too large (>" + MAX_NUMBER_GRID_CELLS + " cells). Kernel could not be calculated. Please increase the output cell size.";

@@ -209,5 +209,18 @@ namespace HRT2.Tests
                 Assert.Empty(Directory.GetFiles(folder));
             }
         }
+
+        [Fact]
+        public void AGridOfMoreCellsThanARasterHoldsIsRefused()
+        {
+            KernelCalculator kc = Calculator(Cluster(1, 50, 100, 100), true, false, 0.01);
+            kc.calculateHRef();
+            kc.Columns = 100000;
+            kc.Rows = 100000;
+            int result = 0;
+            Assert.Empty(Host.Messages(() => result = kc.calculateKernel()));
+            Assert.Equal(1, result);
+            Assert.StartsWith("Output raster is too large (>2147483647 cells).", kc.WarningMessages);
+        }
     }
 }
