@@ -156,7 +156,7 @@ namespace ESRI.ArcGIS.Carto
 
         public ISpatialReference SpatialReference
         {
-            get { return Layers.Count > 0 ? Layers[0].AreaOfInterest.SpatialReference : new UnknownCoordinateSystemClass(); }
+            get { return Layers.Count > 0 ? ((FeatureClass)((IFeatureLayer)Layers[0]).FeatureClass).SpatialReference : new UnknownCoordinateSystemClass(); }
         }
 
         /// <summary>The layers that implement the interface whose id the UID holds.</summary>
