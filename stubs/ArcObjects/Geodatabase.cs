@@ -215,7 +215,14 @@ namespace ESRI.ArcGIS.Geodatabase
             return OpenFromFile((string)((PropertySetClass)connectionProperties).GetProperty("DATABASE"), hWnd);
         }
 
-        public abstract IWorkspace OpenFromFile(string fileName, int hWnd);
+        public IWorkspace OpenFromFile(string fileName, int hWnd)
+        {
+            if (!Directory.Exists(fileName))
+                throw new DirectoryNotFoundException(fileName);
+            return OpenFolder(fileName);
+        }
+
+        internal abstract IWorkspace OpenFolder(string folder);
     }
 
     public interface IEnumFieldError
@@ -537,12 +544,7 @@ namespace ESRI.ArcGIS.DataSourcesFile
 
     public class ShapefileWorkspaceFactoryClass : FolderWorkspaceFactory
     {
-        public override IWorkspace OpenFromFile(string fileName, int hWnd)
-        {
-            if (!Directory.Exists(fileName))
-                throw new DirectoryNotFoundException(fileName);
-            return new ShapefileWorkspace(fileName);
-        }
+        internal override IWorkspace OpenFolder(string folder) { return new ShapefileWorkspace(folder); }
     }
 
     /// <summary>A folder of shapefiles.</summary>

@@ -230,12 +230,7 @@ namespace ESRI.ArcGIS.DataSourcesRaster
 
     public class RasterWorkspaceFactoryClass : FolderWorkspaceFactory
     {
-        public override IWorkspace OpenFromFile(string fileName, int hWnd)
-        {
-            if (!Directory.Exists(fileName))
-                throw new DirectoryNotFoundException(fileName);
-            return new RasterWorkspace(fileName);
-        }
+        internal override IWorkspace OpenFolder(string folder) { return new RasterWorkspace(folder); }
     }
 
     /// <summary>A folder of rasters; a name may carry its folder.</summary>
