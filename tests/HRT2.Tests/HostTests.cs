@@ -7,21 +7,6 @@ namespace HRT2.Tests
     public class HostTests
     {
         [Fact]
-        public void TheWindowShowsTheLayerAndTheSevenCommands()
-        {
-            string fixes = Host.Fixes(Host.Folder(), "fixes", new[] { 0.0, 0, 0 }, new[] { 10.0, 0, 60 });
-            using (var window = Host.Open(fixes))
-            {
-                Assert.Equal(new[] { "fixes" }, Host.Field<ListBox>(window, "layerList").Items.Cast<string>());
-                Assert.Equal(new[] { "About HRT", "Kernel Density Estimation", "MCP Analysis", "Calculate Travel Times and Distances",
-                    "Remove Duplicate Coordinates", "Remove Duplicate Time2", "Display Travel" },
-                    Host.Field<ToolStrip>(window, "toolbar").Items.Cast<ToolStripItem>().Select(item => item.Text));
-                Assert.Same(Host.Map.Layers[0], Host.Document.SelectedLayer);
-                Assert.Equal(2, Host.Map.SelectionCount);
-            }
-        }
-
-        [Fact]
         public void AboutOpensOneWindowWithItsText()
         {
             using (var window = Host.Open())

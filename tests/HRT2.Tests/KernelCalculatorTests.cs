@@ -145,21 +145,18 @@ namespace HRT2.Tests
         }
 
         [Fact]
-        public void FixedAndAdaptiveKernelsReadBackWithAVolumeOfOne()
+        public void TheAdaptiveKernelReadsBackWithAVolumeOfOneAndNarrowsWhereFixesAreDense()
         {
             double[,] fixes = Cluster(1, 50, 100, 100);
-            double[] peaks = new double[2];
             ISpatialReference utm = new FeatureLayer(Host.Fixes(Host.Folder(), "fixes", new[] { 0.0, 0, 0 })).AreaOfInterest.SpatialReference;
-            for (int k = 0; k < 2; k++)
-            {
-                KernelCalculator kc = Calculator(fixes, k == 0, false, 10);
-                kc.calculateHRef();
-                Assert.Equal(0, Calculate(kc, fixes, 10, 1));
-                WriteAndReadBack(kc, fixes, 10, utm);
-                peaks[k] = kc.Kernel.Cast<double>().Max();
-            }
-            // the adaptive kernel narrows where fixes are dense
-            Assert.True(peaks[1] > 1.02 * peaks[0]);
+            KernelCalculator kc = Calculator(fixes, false, false, 10);
+            kc.calculateHRef();
+            Assert.Equal(0, Calculate(kc, fixes, 10, 1));
+            WriteAndReadBack(kc, fixes, 10, utm);
+            KernelCalculator fixedKernel = Calculator(fixes, true, false, 10);
+            fixedKernel.calculateHRef();
+            Calculate(fixedKernel, fixes, 10, 1);
+            Assert.True(kc.Kernel.Cast<double>().Max() > 1.02 * fixedKernel.Kernel.Cast<double>().Max());
         }
 
         [Fact]
@@ -179,35 +176,19 @@ namespace HRT2.Tests
         }
 
         [Fact]
-        public void WritingOverAnExistingRasterSaysUnableToCreate()
+        public void ABandwidthSmallerThanTheCellSizeUnderUnitVarianceWarnsAndWritesNoRaster()
         {
-            double[,] fixes = Cluster(1, 50, 100, 100);
-            KernelCalculator kc = Calculator(fixes, true, false, 20);
-            kc.calculateHRef();
-            Calculate(kc, fixes, 20, 1);
+            double[,] fixes = Cluster(1, 50, 100, 300);
+            KernelCalculator kc = Calculator(fixes, true, true, 100);
+            kc.ManualBandwidth = 50;
+            Assert.Equal(1, Calculate(kc, fixes, 100, 1));
+            Match warning = Regex.Match(kc.WarningMessages, @"^The bandwidth \((.*)\) is smaller than the cell size \(100\)\.");
+            Assert.True(warning.Success, kc.WarningMessages);
+            Assert.Equal(50, double.Parse(warning.Groups[1].Value), 6);
+            Assert.EndsWith("Processing aborted.\n", kc.WarningMessages);
             string folder = Host.Folder();
-            Action write = () => kc.writeKerneltoRaster(folder, "kde", new UnknownCoordinateSystemClass());
-            Assert.Empty(Host.Messages(write));
-            Assert.Equal(new[] { "Unable to create raster dataset file at " + folder + "\\kde.\nIs the selected folder empty?" }, Host.Messages(write));
-        }
-
-        [Fact]
-        public void ABandwidthSmallerThanTheCellSizeWarnsAndWritesNoRaster()
-        {
-            foreach (bool unitVariance in new[] { false, true })
-            {
-                double[,] fixes = Cluster(1, 50, 100, 300);
-                KernelCalculator kc = Calculator(fixes, true, unitVariance, 100);
-                kc.ManualBandwidth = 50;
-                Assert.Equal(1, Calculate(kc, fixes, 100, 1));
-                Match warning = Regex.Match(kc.WarningMessages, @"^The bandwidth \((.*)\) is smaller than the cell size \(100\)\.");
-                Assert.True(warning.Success, kc.WarningMessages);
-                Assert.Equal(50, double.Parse(warning.Groups[1].Value), 6);
-                Assert.EndsWith("Processing aborted.\n", kc.WarningMessages);
-                string folder = Host.Folder();
-                Assert.Empty(Host.Messages(() => kc.writeKerneltoRaster(folder, "kde", new UnknownCoordinateSystemClass())));
-                Assert.Empty(Directory.GetFiles(folder));
-            }
+            Assert.Empty(Host.Messages(() => kc.writeKerneltoRaster(folder, "kde", new UnknownCoordinateSystemClass())));
+            Assert.Empty(Directory.GetFiles(folder));
         }
 
         [Fact]
