@@ -43,13 +43,15 @@ namespace HRT2.Tests
         public void RemoveDuplicateCoordinatesDeletesTheLaterFixes()
         {
             string folder = Host.Folder();
-            string fixes = Host.Fixes(folder, "fixes", new[] { 0.0, 0, 1 }, new[] { 5.0, 5, 2 }, new[] { 0.0, 0, 3 }, new[] { 5.0, 5, 4 }, new[] { 0.0, 0, 5 });
+            // a fix at another's X or Y alone stays
+            string fixes = Host.Fixes(folder, "fixes", new[] { 0.0, 10, 1 }, new[] { 5.0, 20, 2 }, new[] { 0.0, 10, 3 }, new[] { 0.0, 30, 4 },
+                new[] { 5.0, 20, 5 }, new[] { 7.0, 10, 6 });
             string polygons = Host.Shapes(folder, "area", ShapeType.Polygon, new Polygon(new LinearRing(new[] {
                 new Coordinate(0, 0), new Coordinate(0, 1), new Coordinate(1, 1), new Coordinate(0, 0) })));
             using (var window = Host.Open(fixes, polygons))
             {
-                Assert.Equal(new[] { "Deleted 3 duplicate features" }, Host.Messages(() => Host.Press(window, "Remove Duplicate Coordinates")));
-                Assert.Equal(new[] { 1L, 2 }, Host.Read(fixes).Select(f => (long)f.Attributes["Time2"]));
+                Assert.Equal(new[] { "Deleted 2 duplicate features" }, Host.Messages(() => Host.Press(window, "Remove Duplicate Coordinates")));
+                Assert.Equal(new[] { 1L, 2, 4, 6 }, Host.Read(fixes).Select(f => (long)f.Attributes["Time2"]));
                 Host.Field<System.Windows.Forms.ListBox>(window, "layerList").SelectedIndex = 1;
                 Assert.Equal(new[] { "You must select a Points Layer" }, Host.Messages(() => Host.Press(window, "Remove Duplicate Coordinates")));
             }
@@ -58,9 +60,17 @@ namespace HRT2.Tests
         [Fact]
         public void RemoveDuplicateTime2DeletesTheLaterFixes()
         {
-            string fixes = Host.Fixes(Host.Folder(), "fixes", new[] { 0.0, 0, 60 }, new[] { 5.0, 5, 60 }, new[] { 9.0, 9, 120 }, new[] { 7.0, 7, 60 });
-            using (var window = Host.Open(fixes))
+            string folder = Host.Folder();
+            string fixes = Host.Fixes(folder, "fixes", new[] { 0.0, 0, 60 }, new[] { 5.0, 5, 60 }, new[] { 9.0, 9, 120 }, new[] { 7.0, 7, 60 });
+            string noTime = Host.Shapes(folder, "notime", ShapeType.Point, new Point(0, 0), new Point(0, 0));
+            using (var window = Host.Open(fixes, noTime))
+            {
+                Host.Field<System.Windows.Forms.ListBox>(window, "layerList").SelectedIndex = 1;
+                Assert.Equal(new[] { "You must select a Points Layer with a Time2 Field" }, Host.Messages(() => Host.Press(window, "Remove Duplicate Time2")));
+                Assert.Equal(2, Host.Read(noTime).Count);
+                Host.Field<System.Windows.Forms.ListBox>(window, "layerList").SelectedIndex = 0;
                 Assert.Equal(new[] { "Deleted 2 duplicate features" }, Host.Messages(() => Host.Press(window, "Remove Duplicate Time2")));
+            }
             Assert.Equal(new[] { 0.0, 9 }, Host.Read(fixes).Select(f => f.Geometry.Coordinate.X));
         }
     }

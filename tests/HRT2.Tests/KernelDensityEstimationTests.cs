@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -16,10 +17,11 @@ namespace HRT2.Tests
         /// Opens the ArcMap window on 30 fixes around two centres 2 km apart and Kernel Density Estimation on them,
         /// output named kde in a new folder; runs the test on that form and folder, then closes both.
         /// </summary>
+        static readonly double[][] fixes = Enumerable.Range(0, 30).Select(i => new[] { 500000.0 + 2000 * (i % 2) + (20 + 5 * i) * Math.Cos(2.4 * i),
+            4000000.0 + (20 + 5 * i) * Math.Sin(2.4 * i), 3600.0 * i }).ToArray();
+
         static void Test(string cellSize, Action<KernelDensityEstimation, string> test)
         {
-            double[][] fixes = Enumerable.Range(0, 30).Select(i => new[] { 500000.0 + 2000 * (i % 2) + (20 + 5 * i) * Math.Cos(2.4 * i),
-                4000000.0 + (20 + 5 * i) * Math.Sin(2.4 * i), 3600.0 * i }).ToArray();
             string output = Host.Folder();
             using (ArcMapWindow window = Host.Open(Host.Fixes(Host.Folder(), "fixes", fixes)))
             {
@@ -68,6 +70,11 @@ namespace HRT2.Tests
                 }
                 Assert.True(Value(polygons[0], "AREA") > Value(polygons[1], "AREA"));
                 Assert.True(polygons[0].Geometry.Contains(polygons[1].Geometry));
+                // the cells at or above a polygon's isopleth hold its percent of the kernel
+                double[] cells = File.ReadAllLines(Path.Combine(output, "kde.asc")).Skip(5)
+                    .SelectMany(row => row.Split(' ')).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                foreach (Feature polygon in polygons)
+                    Assert.Equal(Value(polygon, "PERCENT") / 100, cells.Where(v => v >= Value(polygon, "ISOPLETH")).Sum() / cells.Sum(), 0.02);
 
                 List<Feature> donuts = Host.Read(Path.Combine(output, "kde_donut.shp"));
                 Assert.Equal(new[] { "0-50", "50-95" }, donuts.Select(d => Value(d, "PERCENT1") + "-" + Value(d, "PERCENT2")));
@@ -90,6 +97,22 @@ namespace HRT2.Tests
                 string[] written = Directory.GetFiles(output).Select(File.ReadAllText).ToArray();
                 Assert.StartsWith("Unable to create raster dataset file at " + output + "\\kde.", Calculate(form).Single());
                 Assert.Equal(written, Directory.GetFiles(output).Select(File.ReadAllText));
+
+                // LSCV chosen: the window shows the bandwidth that calculateLSCV gives for these fixes
+                double[,] xy = new double[30, 2];
+                for (int i = 0; i < 30; i++)
+                {
+                    xy[i, 0] = fixes[i][0];
+                    xy[i, 1] = fixes[i][1];
+                }
+                KernelCalculator kc = new KernelCalculator();
+                kc.InputCoordinates = xy;
+                kc.calculateLSCV();
+                Host.Field<RadioButton>(form, "lscvRadioButton").Checked = true;
+                Host.Field<TextBox>(form, "outputNameTextBox").Text = "lscv";
+                Assert.Empty(Calculate(form));
+                results = Host.Field<TextBox>(form, "resultsTextBox").Text;
+                Assert.Equal(kc.ScaledBandwidth, shown("Bandwidth"), 6);
             });
         }
 
