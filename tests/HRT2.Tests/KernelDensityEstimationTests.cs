@@ -13,13 +13,13 @@ namespace HRT2.Tests
 {
     public class KernelDensityEstimationTests
     {
+        static readonly double[][] fixes = Enumerable.Range(0, 30).Select(i => new[] { 500000.0 + 2000 * (i % 2) + (20 + 5 * i) * Math.Cos(2.4 * i),
+            4000000.0 + (20 + 5 * i) * Math.Sin(2.4 * i), 3600.0 * i }).ToArray();
+
         /// <summary>
         /// Opens the ArcMap window on 30 fixes around two centres 2 km apart and Kernel Density Estimation on them,
         /// output named kde in a new folder; runs the test on that form and folder, then closes both.
         /// </summary>
-        static readonly double[][] fixes = Enumerable.Range(0, 30).Select(i => new[] { 500000.0 + 2000 * (i % 2) + (20 + 5 * i) * Math.Cos(2.4 * i),
-            4000000.0 + (20 + 5 * i) * Math.Sin(2.4 * i), 3600.0 * i }).ToArray();
-
         static void Test(string cellSize, Action<KernelDensityEstimation, string> test)
         {
             string output = Host.Folder();
