@@ -139,6 +139,7 @@ namespace ESRI.ArcGIS.Geodatabase
         IFeature NextFeature();
         void UpdateFeature(IFeature feature);
         void InsertFeature(IFeatureBuffer buffer);
+        void Flush();
     }
 
     public interface IQueryFilter
@@ -355,7 +356,7 @@ namespace ESRI.ArcGIS.Geodatabase
         public int FeatureCount(IQueryFilter filter) { return Rows.Count(row => Matches(filter, row)); }
         public IFeatureCursor Search(IQueryFilter filter, bool recycling) { return Cursor(Rows, filter); }
         public IFeatureCursor Update(IQueryFilter filter, bool recycling) { return Cursor(Rows, filter); }
-        public IFeatureCursor Insert(bool useBuffering) { return Cursor(new Feature[0], null); }
+        public IFeatureCursor Insert(bool useBuffering) { return new FeatureCursor(this, new Feature[0]) { Buffered = useBuffering }; }
         public IFeatureBuffer CreateFeatureBuffer() { return new Feature(this); }
 
         public void Delete()
@@ -484,11 +485,16 @@ namespace ESRI.ArcGIS.Geodatabase
         }
     }
 
-    /// <summary>Goes over the rows it was given, passing over those deleted since.</summary>
+    /// <summary>
+    /// Goes over the rows it was given, passing over those deleted since. An insert cursor that buffers
+    /// adds the features it is given to the feature class only when it is flushed.
+    /// </summary>
     internal class FeatureCursor : ICursor, IFeatureCursor
     {
         readonly FeatureClass featureClass;
         readonly Queue<Feature> rows;
+        readonly List<Feature> inserted = new List<Feature>();
+        internal bool Buffered;
 
         internal FeatureCursor(FeatureClass featureClass, IEnumerable<Feature> rows)
         {
@@ -513,8 +519,18 @@ namespace ESRI.ArcGIS.Geodatabase
 
         public void InsertFeature(IFeatureBuffer buffer)
         {
-            Feature row = featureClass.Add(buffer.Shape);
+            Feature row = new Feature(featureClass) { Shape = buffer.Shape };
             row.Values.AddRange(((Feature)buffer).Values);
+            inserted.Add(row);
+            if (!Buffered)
+                Flush();
+        }
+
+        public void Flush()
+        {
+            foreach (Feature row in inserted)
+                featureClass.Add(row.Shape).Values.AddRange(row.Values);
+            inserted.Clear();
             featureClass.Save();
         }
     }

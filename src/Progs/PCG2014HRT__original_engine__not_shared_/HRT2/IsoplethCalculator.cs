@@ -296,6 +296,7 @@ namespace HRT2
                         ifbLC.set_Value(pctField, isoplethBoundaries[(int)(isoplethCatcodes[i])]);
                         ifcLC.InsertFeature(ifbLC);
                     }
+                    ifcLC.Flush();
                 }
 
                 if (calculateDonuts || calculatePolygons)
@@ -431,6 +432,8 @@ namespace HRT2
                             ifcD.InsertFeature(ifbD);
                         }
                     }
+                    ifcP.Flush();
+                    ifcD.Flush();
                 }
                 if (calculatePolygons)
                 {

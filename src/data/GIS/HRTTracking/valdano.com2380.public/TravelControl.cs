@@ -269,6 +269,7 @@ namespace HRT2
                    }
                     
                 }
+                featureInsert.Flush();
 
 
                 //remove graphics
