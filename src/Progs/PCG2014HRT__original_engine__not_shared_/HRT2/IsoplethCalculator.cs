@@ -222,7 +222,8 @@ namespace HRT2
                     {
                         currentValue = double.Parse(pPixelBlock.GetVal(0, j, 0).ToString());
                         index = (int)((currentValue - min) * 99999 / range);
-                        nums[index]++;
+                        if (index >= 0 && index < nums.Length)          //NoData cells lie outside the statistics' range
+                            nums[index]++;
                     }
                 }
 
