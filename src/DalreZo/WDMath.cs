@@ -81,8 +81,8 @@ namespace HRT2
                 jxs += (arrayRef[i, 0] - Xbar) * (arrayRef[i - 1, 0] - Xbarlag);    //all offset, all offset
                 jxys += (arrayRef[i, 0] - Xbar) * (arrayRef[i - 1, 1] - Ybarlag);   //all offset in x (j lag in y, l)
 
-                jxs += (arrayRef[i, 1] - Ybar) * (arrayRef[i - 1, 0] - Xbarlag);    //all offset in y (j lag in x, k)
-                jxys += (arrayRef[i, 1] - Ybar) * (arrayRef[i - 1, 1] - Ybarlag);   //all offset in y, lag pair in y
+                jyxs += (arrayRef[i, 1] - Ybar) * (arrayRef[i - 1, 0] - Xbarlag);   //all offset in y (j lag in x, k)
+                jyys += (arrayRef[i, 1] - Ybar) * (arrayRef[i - 1, 1] - Ybarlag);   //all offset in y, lag pair in y
 
             }
             junllenIndex = jxs / Math.Pow(xsxy * xysy, .5) + jyys / Math.Pow(jys * xysx, .5) + Math.Abs(jxys / Math.Pow(xsxy * xysx, .5)) + Math.Abs(jyxs / Math.Pow(jys * xysy, .5));

@@ -99,12 +99,14 @@ namespace HRT2.Tests
                 Assert.Equal(written, Directory.GetFiles(output).Select(File.ReadAllText));
 
                 // LSCV chosen: the window shows the bandwidth that calculateLSCV gives for these fixes
-                double[,] xy = new double[30, 2];
+                double[,] xy = new double[30, 2], yx = new double[30, 2];
                 for (int i = 0; i < 30; i++)
                 {
-                    xy[i, 0] = fixes[i][0];
-                    xy[i, 1] = fixes[i][1];
+                    xy[i, 0] = yx[i, 1] = fixes[i][0];
+                    xy[i, 1] = yx[i, 0] = fixes[i][1];
                 }
+                // the Swihart and Slade index sums the lag correlations of X and Y alike: swapping them leaves it the same
+                Assert.Equal(shown("Swihart and Slade index"), WDMath.calcSwihartIndex(yx), 9);
                 KernelCalculator kc = new KernelCalculator();
                 kc.InputCoordinates = xy;
                 kc.calculateLSCV();
