@@ -117,7 +117,7 @@ namespace HRT2
         public static double lnx(double x)
         {
             if (x <= 0)
-                return (-3.4E-300);
+                return (-3.4E300);
 
             return Math.Log(x);
         }

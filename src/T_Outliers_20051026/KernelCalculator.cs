@@ -477,6 +477,7 @@ namespace HRT2
             catch (System.SystemException e)
             {
                 System.Windows.Forms.MessageBox.Show("Error in KernelCalculator::calculateKernel" + e);
+                return 1;
             }
             return 0;
         }
