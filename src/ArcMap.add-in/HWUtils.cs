@@ -249,7 +249,7 @@ namespace HRT2
                     {
                         // loop delete all files with that name
                         DirectoryInfo d = new DirectoryInfo(sdir);
-                        FileInfo[] Files = d.GetFiles(sName + "*");
+                        FileInfo[] Files = d.GetFiles(sName + ".*");
                         foreach (FileInfo file in Files)
                         {
                             try
@@ -331,7 +331,7 @@ namespace HRT2
                 {
                     FieldIndex = pFC.FindField(sName);
                     pField = pFC.Fields.get_Field(FieldIndex);          //get the field
-                    if ((pField.Type == pType) && (pField.Length == lLength) && (pField.Precision == lPrecision))    //check type, length and precision
+                    if ((pField.Type == pType) && (lLength == -1 || pField.Length == lLength) && (lPrecision == -1 || pField.Precision == lPrecision))    //check type, length and precision that are given
                         return FieldIndex;                         // nothing to change,  return same index
 
                     pFEdit = pField as IFieldEdit;                      //otherwise change the attributes
@@ -343,8 +343,10 @@ namespace HRT2
                         pFEdit.Length_2 = (int)lLength;
                     if ((pType == esriFieldType.esriFieldTypeDouble) && (lPrecision != -1))
                         pFEdit.Precision_2 = (int)lPrecision;
-                    
-                    return FieldIndex;
+
+                    pFC.DeleteField(pField);                            //a stored field can't be altered: replace it
+                    pFC.AddField(pFEdit);
+                    return pFC.FindField(sName);
                 }
                 pFEdit = new FieldClass();                              //create new field since it doesn't exist
                 pFEdit.Name_2 = sName;
@@ -407,7 +409,7 @@ namespace HRT2
                 for (i = 0; i < dataStat.UniqueValueCount; i++)
                 {
                     pEnum.MoveNext();
-                    retString[i] = (string)pEnum.Current;
+                    retString[i] = Convert.ToString(pEnum.Current);
                 }
                 return retString;
             }
@@ -518,7 +520,7 @@ namespace HRT2
             createNewField = true;
             if (lFI != -1)
             {
-                if ((pFC.Fields.get_Field((int)lFI)).GetType().ToString() != esriFieldType.esriFieldTypeSingle.GetType().ToString())
+                if ((pFC.Fields.get_Field((int)lFI)).Type != esriFieldType.esriFieldTypeSingle)
                 {
                     pFC.DeleteField(pFC.Fields.get_Field((int)lFI));
                 }
@@ -529,6 +531,8 @@ namespace HRT2
             }
             if (createNewField)
                 lFI = HWUtils.AddNewField(fieldName, ref pFC, esriFieldType.esriFieldTypeDouble, 16);
+            if (lFI == -1)
+                return false;
 
             IFeatureCursor pFCursor;
             IFeature pFeature;
@@ -562,7 +566,7 @@ namespace HRT2
                 createNewField = true;
                 if (lFI != -1)
                 {
-                    if ((pFC.Fields.get_Field((int)lFI)).GetType().ToString() != esriFieldType.esriFieldTypeSingle.GetType().ToString())
+                    if ((pFC.Fields.get_Field((int)lFI)).Type != esriFieldType.esriFieldTypeSingle)
                     {
                         pFC.DeleteField(pFC.Fields.get_Field((int)lFI));
                     }
@@ -615,7 +619,7 @@ namespace HRT2
             createNewField = true;
             if (lFI != -1)
             {
-                if ((pFC.Fields.get_Field((int)lFI)).GetType().ToString() != esriFieldType.esriFieldTypeSingle.GetType().ToString())
+                if ((pFC.Fields.get_Field((int)lFI)).Type != esriFieldType.esriFieldTypeSingle)
                 {
                     pFC.DeleteField(pFC.Fields.get_Field((int)lFI));
                 }
@@ -626,6 +630,8 @@ namespace HRT2
             }
             if (createNewField)
                 lFI = HWUtils.AddNewField(fieldName, ref pFC, esriFieldType.esriFieldTypeDouble, 16);
+            if (lFI == -1)
+                return false;
 
             IFeatureCursor pFCursor;
             IFeature pFeature;
