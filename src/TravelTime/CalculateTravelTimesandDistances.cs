@@ -159,11 +159,12 @@ namespace HRT2
                     pToPoint = (IPoint)pFeature.Shape;
                     IProximityOperator proximityOp = (IProximityOperator)pFromPoint;
                     
-                    if (pToPoint.SpatialReference.Name != "UTM")
+                    if (!pToPoint.SpatialReference.Name.Contains("UTM"))     //map units other than UTM's meters
                     {
                         dblDistance = 0;
                     }
-                    dblDistance = proximityOp.ReturnDistance(pToPoint);
+                    else
+                        dblDistance = proximityOp.ReturnDistance(pToPoint);
                     dblDistSum += dblDistance;
 
                     pFromPoint = pToPoint;

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO.Esri;
@@ -10,9 +11,21 @@ namespace HRT2.Tests
         [Fact]
         public void CalculateTravelFillsTimesDistancesAndSpeeds()
         {
-            string fixes = Host.Fixes(Host.Folder(), "fixes", new[] { 0.0, 0, 1000 }, new[] { 300.0, 400, 1100 }, new[] { 300.0, 1000, 1400 });
-            using (var window = Host.Open(fixes))
+            string folder = Host.Folder();
+            double[][] track = { new[] { 0.0, 0, 1000 }, new[] { 300.0, 400, 1100 }, new[] { 300.0, 1000, 1400 } };
+            string fixes = Host.Fixes(folder, "fixes", track);
+            string feet = Host.Fixes(folder, "feet", track);
+            File.WriteAllText(Path.ChangeExtension(feet, ".prj"), Host.Utm.Replace("NAD_1983_UTM_Zone_12N", "NAD_1983_StatePlane_Arizona_Central_FIPS_0202_Feet"));
+            using (var window = Host.Open(fixes, feet))
+            {
                 Assert.Empty(Host.Messages(() => Host.Press(window, "Calculate Travel Times and Distances")));
+                Host.Field<System.Windows.Forms.ListBox>(window, "layerList").SelectedIndex = 1;
+                Assert.Empty(Host.Messages(() => Host.Press(window, "Calculate Travel Times and Distances")));
+            }
+            // outside UTM the map units need not be meters: the times are filled, the distances and speeds are 0
+            var inFeet = Host.Read(feet).Select(f => f.Attributes).ToList();
+            Assert.Equal(new[] { 0.0, 100, 300 }, inFeet.Select(r => (double)r["T_OBS_SEC"]));
+            Assert.All(inFeet.Skip(1), r => Assert.Equal(new[] { 0.0, 0, 0, 0 }, new[] { "Dist", "Dist_Cumul", "Me_per_Sec", "Mi_per_hr" }.Select(n => (double)r[n])));
 
             var rows = Host.Read(fixes).Select(f => f.Attributes).ToList();
             Assert.Equal(new[] { 0.0, 100, 300 }, rows.Select(r => (double)r["T_OBS_SEC"]));
