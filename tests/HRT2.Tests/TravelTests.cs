@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -76,6 +77,30 @@ namespace HRT2.Tests
                 Assert.Equal(1, Elements());
                 Assert.Equal(1, Host.Field<TrackBar>(travel, "trackBar1").Value);
                 Click(travel, "deleteTravelPathButton");
+                Assert.Equal(0, Elements());
+            }
+        }
+
+        [Fact]
+        public void DisplayTravelReportsASpeedThatIsNotANumberAndTracksNothingForALayerWithNothingSelected()
+        {
+            string fixes = Fixes();
+            string other = Host.Fixes(System.IO.Path.GetDirectoryName(fixes), "other", new[] { 0.0, 0, 1000 });
+            using (ArcMapWindow window = Host.Open(fixes, other))
+            {
+                using (TravelControl travel = Open(window))
+                {
+                    Host.Field<TextBox>(travel, "displaySpeedTextBox").Text = "";
+                    Assert.StartsWith("TravelControl:displayTravelButton_Click:", Host.Messages(() => Click(travel, "displayTravelButton")).Single());
+                    Assert.True(Host.Field<TrackBar>(travel, "trackBar1").Enabled);
+                }
+                Host.Document.SelectedLayer = Host.Map.Layers[1];
+                List<string> opening = Host.Messages(() => Host.Press(window, "Display Travel"));
+                using (TravelControl travel = Host.OpenForms<TravelControl>().Single())
+                {
+                    Assert.Empty(opening);
+                    Assert.Empty(Host.Messages(() => Click(travel, "displayTravelButton")));
+                }
                 Assert.Equal(0, Elements());
             }
         }

@@ -110,8 +110,16 @@ namespace HRT2
         private void displayTravelButton_Click(object sender, EventArgs e)
         {
             trackBar1.Enabled = false;
-            
-            this.setupTracking(keepTravelPathcheckBox.Checked, Double.Parse(displaySpeedTextBox.Text), oneStepCheckBox.Checked);
+            displayTravelButton.Enabled = false;    //no second tracking loop while this one runs
+            try
+            {
+                this.setupTracking(keepTravelPathcheckBox.Checked, Double.Parse(displaySpeedTextBox.Text), oneStepCheckBox.Checked);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("TravelControl:displayTravelButton_Click:" + ex.Message);
+            }
+            displayTravelButton.Enabled = !oneStepCheckBox.Checked;
             trackBar1.Enabled = true;
         }
 
@@ -155,7 +163,8 @@ namespace HRT2
                 }
 
 
-                pGxDialog.DoModalSave(0);
+                if (!pGxDialog.DoModalSave(0))
+                    return;
                 pathName = pGxDialog.FinalLocation.FullName;
 
                 fileName = pGxDialog.Name;
@@ -209,8 +218,9 @@ namespace HRT2
                 {
                     pfeatureWorkspace = (IFeatureWorkspace)workspaceFactory.OpenFromFile(path, 0);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show("Error in TravelControl:CreateFeatureClass1 " + ex.Message);
                     return;
                 }
                 
@@ -327,7 +337,8 @@ namespace HRT2
 
                 IFeatureCursor pFCursor = pSelectionCursor as IFeatureCursor;
                 pfeature = pFCursor.NextFeature();
-                firstFID = pfeature.OID;
+                if (pfeature != null)       //an empty selection leaves nothing to track
+                    firstFID = pfeature.OID;
                 while (pfeature != null)
                 {
                     object before = System.Reflection.Missing.Value;
