@@ -26,7 +26,7 @@ namespace HRT2
             this.displaySpeedTextBox = new System.Windows.Forms.TextBox();
             this.displaySpeedLabel = new System.Windows.Forms.Label();
             this.displaySpeedTrackBar = new System.Windows.Forms.TrackBar();
-            this.sleepTravelButton = new System.Windows.Forms.Button();
+            this.saveTravelButton = new System.Windows.Forms.Button();
             this.mpsLabel = new System.Windows.Forms.Label();
             this.dateLabel = new System.Windows.Forms.Label();
             this.fixLabel = new System.Windows.Forms.Label();
@@ -146,15 +146,15 @@ namespace HRT2
             this.displaySpeedTrackBar.Value = 50;
             this.displaySpeedTrackBar.Scroll += new System.EventHandler(this.displaySpeedTrackBar_Scroll);
             // 
-            // sleepTravelButton
+            // saveTravelButton
             // 
-            this.sleepTravelButton.Location = new System.Drawing.Point(421, 137);
-            this.sleepTravelButton.Name = "sleepTravelButton";
-            this.sleepTravelButton.Size = new System.Drawing.Size(88, 23);
-            this.sleepTravelButton.TabIndex = 11;
-            this.sleepTravelButton.Text = "Save Travel";
-            this.sleepTravelButton.UseVisualStyleBackColor = true;
-            this.sleepTravelButton.Click += new System.EventHandler(this.sleepTravelButton_Click);
+            this.saveTravelButton.Location = new System.Drawing.Point(421, 137);
+            this.saveTravelButton.Name = "saveTravelButton";
+            this.saveTravelButton.Size = new System.Drawing.Size(88, 23);
+            this.saveTravelButton.TabIndex = 11;
+            this.saveTravelButton.Text = "Save Travel";
+            this.saveTravelButton.UseVisualStyleBackColor = true;
+            this.saveTravelButton.Click += new System.EventHandler(this.saveTravelButton_Click);
             // 
             // mpsLabel
             // 
@@ -191,7 +191,7 @@ namespace HRT2
             this.Controls.Add(this.fixLabel);
             this.Controls.Add(this.dateLabel);
             this.Controls.Add(this.mpsLabel);
-            this.Controls.Add(this.sleepTravelButton);
+            this.Controls.Add(this.saveTravelButton);
             this.Controls.Add(this.displaySpeedTrackBar);
             this.Controls.Add(this.displaySpeedLabel);
             this.Controls.Add(this.displaySpeedTextBox);
@@ -225,7 +225,7 @@ namespace HRT2
         private System.Windows.Forms.TextBox displaySpeedTextBox;
         private System.Windows.Forms.Label displaySpeedLabel;
         private System.Windows.Forms.TrackBar displaySpeedTrackBar;
-        private System.Windows.Forms.Button sleepTravelButton;
+        private System.Windows.Forms.Button saveTravelButton;
         private System.Windows.Forms.Label mpsLabel;
         private System.Windows.Forms.Label dateLabel;
         private System.Windows.Forms.Label fixLabel;

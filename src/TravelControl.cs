@@ -92,7 +92,7 @@ namespace HRT2
             deleteTracks();
         }
 
-        private void sleepTravelButton_Click(object sender, EventArgs e)
+        private void saveTravelButton_Click(object sender, EventArgs e)
         {
             this.convertGraphicsToShapeFile();
             

@@ -113,7 +113,7 @@ namespace HRT2.Tests
             using (ArcMapWindow window = Host.Open(fixes))
             using (TravelControl travel = Open(window))
             {
-                Assert.Equal(new[] { "Please add a track" }, Host.Messages(() => Click(travel, "sleepTravelButton")));
+                Assert.Equal(new[] { "Please add a track" }, Host.Messages(() => Click(travel, "saveTravelButton")));
                 Click(travel, "displayTravelButton");
                 using (Timer save = new Timer { Interval = 50 })
                 {
@@ -130,7 +130,7 @@ namespace HRT2.Tests
                         ((Button)fields.Single(f => f.Name == "openSaveButton").GetValue(saveFileDialog)).PerformClick();
                     };
                     save.Start();
-                    Click(travel, "sleepTravelButton");
+                    Click(travel, "saveTravelButton");
                 }
                 Assert.Equal(0, Elements());
             }
