@@ -29,7 +29,6 @@ namespace HRT2
             try
             {
                    
-                int i = 9;
                 IFeatureLayer pFLayer = (IFeatureLayer)mxDoc.SelectedLayer;
                 IFeatureClass pPointFC = pFLayer.FeatureClass;
                 if (pPointFC.ShapeType != esriGeometryType.esriGeometryPoint || pFLayer.FeatureClass.FindField("Time2") == -1)
@@ -37,7 +36,6 @@ namespace HRT2
                     System.Windows.Forms.MessageBox.Show("You must select a Points Layer with a Time2 Field");
                     return;
                 }
-                int iTotalPts = pPointFC.FeatureCount(null);
                 this.addFields();
                 IFeatureCursor pPtCursor = this.getAndSelectAllFromActiveLayer();
                 this.calcFeatures(pPtCursor);

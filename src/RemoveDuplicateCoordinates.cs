@@ -28,7 +28,7 @@ namespace HRT2
                 IFeatureLayer pFLayer;
                 pFLayer = (IFeatureLayer)mxDoc.SelectedLayer;
                 IFeatureClass pFC;
-                pFC = (IFeatureClass)pFLayer.FeatureClass;
+                pFC = pFLayer.FeatureClass;
                 if (pFC.ShapeType != esriGeometryType.esriGeometryPoint)
                 {
                     MessageBox.Show("You must select a Points Layer");
@@ -50,8 +50,6 @@ namespace HRT2
         }
         protected override void OnUpdate()
         {
-            long X = mxDoc.FocusMap.LayerCount;
-
             if ((mxDoc.FocusMap.LayerCount > 0) && (mxDoc.FocusMap.SelectionCount>0) && (mxDoc.SelectedLayer!=null))               
             {
                 Enabled = true;              
@@ -110,7 +108,7 @@ namespace HRT2
             while(pFeature != null)
             {  
                 progressCount++;
-                report.updateValue((int)progressCount);
+                report.updateValue(progressCount);
                 pFeaturePoint = (IPoint)pFeature.Shape;
                 FID = (int)pFeature.get_Value(pFeature.Table.FindField("FID"));
 
@@ -120,7 +118,7 @@ namespace HRT2
 
                 pSelSet.Search(qf, false, out pCur);
                 pFCurG = (IFeatureCursor)pCur;
-                pFeatToDelete = (IFeature)pFCurG.NextFeature();
+                pFeatToDelete = pFCurG.NextFeature();
                 while (pFeatToDelete != null)
                 {
                     pSelPoint = (IPoint)pFeatToDelete.Shape;
@@ -129,16 +127,15 @@ namespace HRT2
                         duplicateCount++;
                         pFeatToDelete.Delete();
                     }
-                    pFeatToDelete = (IFeature)pFCurG.NextFeature();
+                    pFeatToDelete = pFCurG.NextFeature();
                 }
-                pFeature = (IFeature)pFCursorToTest.NextFeature();
+                pFeature = pFCursorToTest.NextFeature();
             }
   
             mxDoc.FocusMap.ClearSelection();
             mxDoc.ActiveView.Refresh();
             report.Hide();
             MessageBox.Show("Deleted " + duplicateCount + " duplicate features");
-            duplicateCount = 0;
         }
         #endregion
     }

@@ -56,9 +56,9 @@ namespace HRT2
                 {
                     IFeatureLayer pFLyr = mxDoc.SelectedLayer as IFeatureLayer;
                     
-                    IFeatureClass pFCur = pFLyr.FeatureClass;
+                    IFeatureClass pFC = pFLyr.FeatureClass;
                     
-                    if (pFCur.ShapeType != esriGeometryType.esriGeometryPoint || pFLyr.FeatureClass.FindField("Time2")==-1)
+                    if (pFC.ShapeType != esriGeometryType.esriGeometryPoint || pFLyr.FeatureClass.FindField("Time2")==-1)
                     {
                         MessageBox.Show("You must select a Points Layer with a Time2 Field");
                         
@@ -90,8 +90,6 @@ namespace HRT2
         protected override void OnUpdate()
         {
 
-            int intLayerCount;
-            intLayerCount = mxDoc.FocusMap.LayerCount;
             if (mxDoc.FocusMap.LayerCount > 0 && mxDoc.FocusMap.SelectionCount > 0 && mxDoc.SelectedLayer != null)
             { this.Enabled = true; }
             else
@@ -143,8 +141,6 @@ namespace HRT2
                 
                 
                 
-                IGeometry pShape = pFeature.Shape;
-                
                 origOID = (int)pFeature.get_Value(pFeature.Table.FindField("FID"));
                 time2value = Convert.ToInt64(pFeature.get_Value(pFeature.Table.FindField("Time2")));
                                
@@ -184,9 +180,6 @@ namespace HRT2
                 mxDoc.ActiveView.Refresh();
             pr.Hide();
             MessageBox.Show("Deleted " + outValue + " duplicate features");
-                
-            
-            outValue = 0;
         
     }
 
