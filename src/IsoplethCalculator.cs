@@ -158,7 +158,6 @@ namespace HRT2
                 IFeatureClass fea;
                 IGeoDataset pGeo;
                 double numberOfCells;
-                object[] contourValue;
                 double[] contourList;
                 double currentTarget, currentDistribution;
                 ISurfaceOp2 pSurface = new RasterSurfaceOpClass();
@@ -177,7 +176,7 @@ namespace HRT2
                 pGeo = (IGeoDataset)(pRB);
 
                 //creates raster band statistics
-                stats = (IRasterStatistics)(pRB.Statistics);
+                stats = pRB.Statistics;
                 stats.SkipFactorX = 1;
                 stats.SkipFactorY = 1;
                 stats.Recalculate();
@@ -187,7 +186,7 @@ namespace HRT2
                 if (range == 0) range = 1;
 
                 pRawPixels = (IRawPixels)(pRB);
-                pPixelBlock = (IPixelBlock)(pRawPixels.CreatePixelBlock(sizeBlock));
+                pPixelBlock = pRawPixels.CreatePixelBlock(sizeBlock);
                 maxEdge = 0;
                 currentOffset.SetCoords(0, 0);
                 pRawPixels.Read(currentOffset, pPixelBlock);
@@ -245,19 +244,11 @@ namespace HRT2
                         j--;
                         currentDistribution += j * nums[j];
                     }
-                    contourList[i] = (double)(j * range / 100000 + min);
+                    contourList[i] = j * range / 100000 + min;
 
                 }
 
                 //Code for ContourList() method of building isopleths
-                contourValue = new object[contourList.Length];
-                i = 0; foreach (double ctr in contourList)
-                {
-                    double ctrVal = (double)ctr;
-                    contourValue[i] = (object)ctrVal;
-                    i++;
-                }
-
                 object contourObj = contourList;
                 fea = (IFeatureClass)(pSurface.ContourList(pGeo, ref contourObj));
                 if (fea == null)

@@ -21,7 +21,7 @@ namespace HRT2
         {
             kernel_Gaussian
         }
-        private const int MAX_NUMBER_GRID_CELLS = 2147483647;
+        private const int MAX_NUMBER_GRID_CELLS = int.MaxValue;
 
         private bool errorFlag;
         private int rows; //Number of rows in the output raster
