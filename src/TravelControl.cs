@@ -127,7 +127,6 @@ namespace HRT2
         {
 
             pActiveViewDel = (IActiveView)mxDoc.FocusMap;
-            ILayer pLayer = mxDoc.SelectedLayer;
             if (!pauseTrack)
             {
                 deleteTracks();
@@ -307,7 +306,7 @@ namespace HRT2
             //  then add the spatial ref, geometry type, and class alias.
             geoDefEdit.SpatialReference_2 = pSr;
             geoDefEdit.GeometryType_2 = geometryType;
-            return geoDefEdit as IGeometryDef;
+            return geoDefEdit;
 
 
         }
@@ -330,7 +329,6 @@ namespace HRT2
                 IFeatureSelection pFeatSelection = mxDoc.SelectedLayer as IFeatureSelection;
                 IFeatureLayer pfeatureLayer = mxDoc.SelectedLayer as IFeatureLayer;
                 IFeatureClass pfeatureClass = pfeatureLayer.FeatureClass;
-                Multipoint pMltPoint = new Multipoint();
                 ICursor pSelectionCursor;
                 pFeatSelection.SelectionSet.Search(null, false, out pSelectionCursor);
                 IFeature pfeature;
@@ -427,7 +425,7 @@ namespace HRT2
                     deleteTracks(); //for tracker
                 }
 
-                IPolyline line = new Polyline() as IPolyline;
+                IPolyline line = new Polyline();
 
 
                 line.FromPoint = FromPoint;
@@ -494,7 +492,7 @@ namespace HRT2
                     IElement pElem = lineELement as IElement;
                
 
-                    pElem.Geometry = line as IGeometry;
+                    pElem.Geometry = line;
                    
                     pActiveView.GraphicsContainer.AddElement(pElem, 0);
                 
@@ -664,7 +662,7 @@ namespace HRT2
                 pfeatureCursor = (IFeatureCursor)pSelectionCursor;
                 pfBefore = pfeatureCursor.NextFeature();
 
-                if ((int)(pFeature.OID - pfBefore.OID) > 1)
+                if (pFeature.OID - pfBefore.OID > 1)
                 {
                     if (MessageBox.Show("This track segment is out of sequence draw anyways?", "Warning", MessageBoxButtons.YesNo) ==
                      System.Windows.Forms.DialogResult.No)
