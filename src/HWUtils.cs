@@ -466,7 +466,6 @@ namespace HRT2
                 // spatial reference, geometry type, and objectID field. 
                 IFields pFields;
                 IFieldsEdit pFieldsEdit;
-                IField pField;
                 IFieldEdit pFieldEdit;
                 IGeometryDefEdit pGeomDef;
                 //Instantiate a fields collection and get the IFieldsEdit interface. 
@@ -474,7 +473,6 @@ namespace HRT2
                 pFieldsEdit = (IFieldsEdit)pFields;
 
                 //Instantiate a geometrydef object and get the IGeometryDefEdit interface. 
-                pField = new FieldClass();
                 pGeomDef = new GeometryDefClass();
                 pGeomDef.GeometryType_2 = shapeType;
                 pGeomDef.HasM_2 = hasM;
@@ -498,7 +496,6 @@ namespace HRT2
 
                 //Add the shape field to the fields collection. 
                 pFieldsEdit.AddField(pFieldEdit);
-                pFields = pFieldsEdit;
                 return pFields;
             }
             catch (SystemException e)
@@ -584,7 +581,6 @@ namespace HRT2
                 int X = pFC.FeatureCount(null);
                 if (X == 0)
                     return false;
-                X = 0;
                 pFCursor = pFC.Update(null, true);
                 pFeature = pFCursor.NextFeature();
                 ICurve pCurve;
@@ -640,7 +636,6 @@ namespace HRT2
             int X = pFC.FeatureCount(null);
             if (X == 0)
                 return false;
-            X = 0;
             pFCursor = pFC.Update(null, true);
             pFeature = pFCursor.NextFeature();
             while (pFeature != null)
