@@ -212,16 +212,7 @@ namespace HRT2
                 pFieldEdit.Length_2 = 10;
                 pFieldsEdit.AddField(pField);
                 IWorkspaceFactory workspaceFactory = new ShapefileWorkspaceFactoryClass();
-                IFeatureWorkspace pfeatureWorkspace;
-                try
-                {
-                    pfeatureWorkspace = (IFeatureWorkspace)workspaceFactory.OpenFromFile(path, 0);
-                }
-                catch (Exception ex)
-                {
-                    MessageBox.Show("Error in TravelControl:CreateFeatureClass1 " + ex.Message);
-                    return;
-                }
+                IFeatureWorkspace pfeatureWorkspace = (IFeatureWorkspace)workspaceFactory.OpenFromFile(path, 0);    //a folder that can't be opened is reported below
                 
                 // Set the class extension UID
                 UID CLSID = new UIDClass();
