@@ -325,9 +325,11 @@ namespace ESRI.ArcGIS.Geodatabase
             PrjSpatialReference.Write(Path, SpatialReference);
         }
 
-        internal Feature Add(IGeometry shape)
+        internal Feature Add(IGeometry shape) { return Add(new Feature(this) { Shape = shape }); }
+
+        internal Feature Add(Feature row)
         {
-            Feature row = new Feature(this) { OID = nextOid++, Shape = shape };
+            row.OID = nextOid++;
             Rows.Add(row);
             return row;
         }
@@ -529,7 +531,7 @@ namespace ESRI.ArcGIS.Geodatabase
         public void Flush()
         {
             foreach (Feature row in inserted)
-                featureClass.Add(row.Shape).Values.AddRange(row.Values);
+                featureClass.Add(row);
             inserted.Clear();
             featureClass.Save();
         }
